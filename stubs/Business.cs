@@ -229,7 +229,7 @@ namespace Ixlelin.Framework.Business
     }
 
     /// <summary>
-    /// Reads a stored query (a ZZUSQL row) into oZZQLite.
+    /// Reads a stored query (a ZZUSQL row) into oZZQLite, kept to the rows the session may see.
     /// </summary>
     public class ZZSQLStatement
     {
@@ -276,6 +276,15 @@ namespace Ixlelin.Framework.Business
             List<VContexts> rows = _Trans.Rows("SELECT SQL_TEXT FROM ZZUSQL WHERE USQL_CODE = @p0", cUSQL_CODE);
             if (rows.Count == 0) throw new LogisticException(cUSQL_CODE, "DataNotFd", "ZZUSQL");
             _oZZQLite = new ZZQLite(rows[0]["SQL_TEXT"], _Restrict, _Trans);
+            // The session's user sees only the rows of the query's table stamped with its security codes.
+            string cTable = _oZZQLite.AttributeMappings[0].TableName;
+            foreach (VContexts user in _Trans.Rows("SELECT ZZUSER.* FROM ZZUSER JOIN ZZLIVE ON ZZLIVE.LOGON_ID = ZZUSER.LOGON_ID WHERE ZZLIVE.ZZLiveBlock = @p0", _ZZLiveBlock))
+            {
+                for (int i = 1; i <= 6; i++)
+                {
+                    if (user["SECURITY_CODE" + i] != "") _oZZQLite.AddWhere(StreamContext.Column(cTable + ".ZSECURITY_CODE" + i) + " = {0}", user["SECURITY_CODE" + i]);
+                }
+            }
         }
     }
 

@@ -587,6 +587,7 @@ namespace Ixlelin.Framework.UI
             ZZSQLStatement objSQLStatement = new ZZSQLStatement();
             objSQLStatement.Trans = _Trans;
             objSQLStatement.UID_CODE = _UID_CODE;
+            objSQLStatement.ZZLiveBlock = ZZGeneral.XRequest("ZZLiveBlock");
             objSQLStatement.Process(_USQL_CODE);
             ZZQLite objQLite = objSQLStatement.oZZQLite;
             foreach (Action<ZZQLite> clause in _Clauses) clause(objQLite);
