@@ -67,7 +67,7 @@ namespace Ixlelin.UserPanel
 					_XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "PN_WCZ_CODE";
 
 					_UID02212JV.ZZPanels["UID02212J","lookup"] = _UID02212JV.ZZLookup;
-					_UID02212JV.ZZPanels["UID02212J","column"] = _UID02212JV.ZZLookup;
+					_UID02212JV.ZZPanels["UID02212J","column"] = _UID02212JV.ZZWebOption;
 				}
 			}else if( cDefined_Code == "PICKUP" )  {
 

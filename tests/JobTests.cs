@@ -104,6 +104,18 @@ namespace UID02212J.Tests
         }
 
         [Fact]
+        public void ActiveTab_AfterASearchWithNoColumn_DoesNotTakeTheSearchTextAsTheColumn()
+        {
+            Services("S1", "S2");
+            Post("ZZEventArgs=RETRIEVE:LOOKUP&Txt_Quick_Field=&Txt_Quick_Lookup=S2");
+
+            string cHtml = Post("ZZEventArgs=RETRIEVE:ACTIVETAB");
+
+            Assert.Equal("S2", Value(cHtml, "Txt_Quick_Lookup"));
+            Assert.NotEqual("S2", Value(cHtml, "Txt_Quick_Field"));
+        }
+
+        [Fact]
         public void Default_FillsEmptyFieldsAndTheNetworksName()
         {
             Sql("INSERT INTO ZZDEFAULT VALUES ('UID02212J', 'PN_WCZ_STATUS', 'OPEN'), ('UID02212J', 'PN_DATA_CODE', 'D9'), ('UID02212J', 'PN_START_DATE', '2027-01-01')");
