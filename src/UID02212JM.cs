@@ -499,6 +499,7 @@ namespace Ixlelin.UserPanel
             objRetrieveEntity = new CriteriaRetrieve(typeof(PNCZTBMEntity));
             objCondition = objRetrieveEntity.NewCondition();
             objCondition.Equals("PN_WCZ_CODE", _Entity.PN_WCZ_CODE);
+            _DataPermission.TABLE_NAME = "PNCZTBM";
             _DataPermission.UpdateCondition(objCondition);
             EntityObject entityObject = Trans.RetrieveEntity(objRetrieveEntity);
             if (entityObject != null)
