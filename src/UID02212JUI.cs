@@ -269,6 +269,7 @@ namespace Ixlelin.UserPanel
 				}
 			}catch ( Exception xy ) {
 				ZZTrace.Error( ZFILE_NAME, xy );
+				_UID02212JV.Exceptions.Add( new LogisticException( "UID02212J", xy.Message, "" ) );
 				
 				try {
 					Trans.RollBack() ;

@@ -154,6 +154,12 @@ namespace UID02212J.Tests
             Assert.Equal("Changed|CLOSED|ADMIN", Sql("SELECT PN_WCZ_CONTEXT || '|' || PN_WCZ_STATUS || '|' || ZCHG_USER FROM PNCZTBM"));
             Assert.Contains("<span id=\"Txt_PNCZTBM_UZCHG_USER\">ADMIN</span>", cHtml);
             Assert.Equal("Changed", Value(cHtml, "Txt_PNCZTBM_PN_WCZ_CONTEXT"));
+
+            Sql("ALTER TABLE PNNCDTM RENAME TO PNNCDTM_GONE");
+            string cError = Assert.Single(Exceptions(Post(Form("ZZEventArgs=UPDATE&Txt_PNCZTBM_PN_WCZ_CODE=S1&Txt_PNCZTBM_PN_WCZ_CONTEXT=Again"))));
+            Assert.StartsWith("UID02212J ", cError);
+            Assert.Contains("PNNCDTM", cError);
+            Assert.Equal("Changed", Sql("SELECT PN_WCZ_CONTEXT FROM PNCZTBM"));
         }
 
         [Fact]
