@@ -536,6 +536,8 @@ namespace Ixlelin.UserPanel
       printButtons.Process();
 
       oWindow.AddToolBar(objWebBTNS);
+      oWindow.AddToolBar(funsButtons.XWebBTNS);
+      oWindow.AddToolBar(printButtons.XWebBTNS);
       // The stage caption shows the current view stage, not a value taken from the entity.
       objPNCZTBM_USTAGE_CODE.Text = ZZVIEW_STAGEU_CODE;
 

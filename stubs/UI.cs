@@ -704,7 +704,7 @@ namespace Ixlelin.Framework.UI
 
         public void AddToolBar(WebBTNS objToolBar)
         {
-            _ToolBar = objToolBar;
+            _ToolBar.AddRange(objToolBar);
         }
 
         public StreamContext Trans

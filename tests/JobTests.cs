@@ -36,6 +36,9 @@ namespace UID02212J.Tests
 
             Sql("DELETE FROM ZZDOCSAUTH WHERE RIGHT_CODE = 'SECURITY_CODE'");
             Assert.DoesNotContain("Security code 1", Get("ZZLiveBlock=T"));
+
+            Sql("INSERT INTO ZZBTNS VALUES ('UID02212J_FUNS', 1, 'USERDEF:SEND:', 'Send'), ('ADVANCE', 1, 'USERDEF:PRINT:', 'Print')");
+            Assert.Contains("value=\"DELETE\">Delete</button><button name=\"ZZEventArgs\" value=\"USERDEF:SEND:\">Send</button><button name=\"ZZEventArgs\" value=\"USERDEF:PRINT:\">Print</button>", Get("ZZLiveBlock=T"));
         }
 
         [Fact]
