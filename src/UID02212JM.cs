@@ -165,7 +165,7 @@ namespace Ixlelin.UserPanel
 
             QueryRows rows = new QueryRows(Trans);
             rows.CommandText = ZQLite.SQLStatement;
-            rows.Top = 10;
+            rows.Top = objSQLStatement.Restrict;
             rows.Open();
             Wxf _Wxf = new Wxf();
             _Wxf.XDeclareStart();

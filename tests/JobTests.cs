@@ -208,11 +208,16 @@ namespace UID02212J.Tests
             objEventArgs.Data["V2"] = "open";
 
             Wxf objWxf = objBusiness.Search(objEventArgs, new UID02212JE()).Wxf;
-            objBusiness.Trans.Close();
 
             Assert.Equal(2, objWxf.Rows.Count);
             Assert.Equal("S3", objWxf.Rows[1]["PN_WCZ_CODE"]);
             Assert.Equal(Convert.ToBase64String(Encoding.UTF8.GetBytes("PN_WCZ_CODE=S3")), objWxf.Rows[1]["PK_DATA"]);
+
+            Services("S4", "S5", "S6", "S7", "S8", "S9", "S10", "S11", "S12", "S13");
+            objEventArgs = new XEventArgs();
+            objEventArgs.Top = 20;
+            Assert.Equal(13, objBusiness.Search(objEventArgs, new UID02212JE()).Wxf.Rows.Count);
+            objBusiness.Trans.Close();
         }
     }
 }
