@@ -123,7 +123,7 @@ namespace Ixlelin.UserPanel
       ZZVIEW_STATUS_CODE = _STATUS_DATA["ZZVIEW_STATUS_CODE"];
       ZZVIEW_STAGEU_CODE = _STATUS_DATA["ZZVIEW_STAGEU_CODE"];
       Trans = new StreamContext(DbName);
-      ZZTrace.Debug(ZFILE_NAME, "...123456...---", new object[0]);
+      ZZTrace.Debug(ZFILE_NAME, "...123456...---");
 
       XLiveManagement liveManagement = XLiveManagement.getInstance();
       liveManagement.DbName = DbName;
@@ -573,7 +573,7 @@ namespace Ixlelin.UserPanel
           lookupColumns += ";PNCZTBM.PN_DATA_CODE";
           lookupColumns += ";PNCZTBM.PN_NET_CONTEXT";
           lookupColumns += ";PNCZTBM.PN_WCZ_STATUS";
-          ZZTrace.Error(ZFILE_NAME, "lookup_xxxxxx" + _WebOption.Text, new object[0]);
+          ZZTrace.Error(ZFILE_NAME, "lookup_xxxxxx" + _WebOption.Text);
           // A column choice that holds a ';' is taken as a ready-made column list and searched as
           // "any column" over those columns.
           if (_WebOption.Text.IndexOf(";") >= 0)
