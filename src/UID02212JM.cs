@@ -169,9 +169,8 @@ namespace Ixlelin.UserPanel
             rows.Open();
             Wxf _Wxf = new Wxf();
             _Wxf.XDeclareStart();
-            foreach (AttributeMapping attributeMapping in ZQLite.AttributeMappings)
+            foreach (AttributeMapping aMapping in ZQLite.AttributeMappings)
             {
-                AttributeMapping aMapping = attributeMapping;
                 _Wxf.XDeclare(aMapping);
             }
             _Wxf.XDeclareFinal();
@@ -187,9 +186,8 @@ namespace Ixlelin.UserPanel
                 iPK_DATA = "";
                 _Wxf.AddNew();
                 i = 0;
-                foreach (AttributeMapping attributeMapping in ZQLite.AttributeMappings)
+                foreach (AttributeMapping aMapping in ZQLite.AttributeMappings)
                 {
-                    AttributeMapping aMapping = attributeMapping;
                     iValue = rows[i];
                     _Wxf[aMapping.Name] = iValue;
                     zCOLUMN.getDefault(aMapping.TableName, aMapping.ColumnName);
