@@ -282,16 +282,16 @@ namespace Ixlelin.UserPanel
 
                     for (int i = 0; i < ADD_WHERE_CLAUSE.Length; i++)
                     {
-                        string temp = ADD_WHERE_CLAUSE[i];
+                        string cColumnName = ADD_WHERE_CLAUSE[i];
                         Condition condition;
                         if (objEventArgs.Data.Count > 1)
                         {
                             condition = objCondition.NewCondition();
-                            condition.Expression(temp, LOOKUP_DATA);
+                            condition.Expression(cColumnName, LOOKUP_DATA);
                         }
                         else
                         {
-                            objCondition.Expression(temp, LOOKUP_DATA);
+                            objCondition.Expression(cColumnName, LOOKUP_DATA);
                         }
                     }
 
