@@ -216,7 +216,6 @@ namespace Ixlelin.UserPanel
                 return _Entity;
             }
 
-            List<UID02212JE> _Entitys = new List<UID02212JE>();
             CriteriaRetrieve objCriteriaRetrieve = new CriteriaRetrieve(typeof(PNCZTBMEntity));
             objCriteriaRetrieve.Top = objEventArgs.Top;
             objCondition = objCriteriaRetrieve.NewCondition();
