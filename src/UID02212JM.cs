@@ -601,7 +601,7 @@ namespace Ixlelin.UserPanel
             return _Entity;
         }
 
-        public UID02212JE UserDefine(XEventArgs cMethod, UID02212JE _Entity)
+        public UID02212JE UserDefine(XEventArgs objEventArgs, UID02212JE _Entity)
         {
             return _Entity;
         }
