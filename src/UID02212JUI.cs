@@ -289,7 +289,6 @@ namespace Ixlelin.UserPanel
 			_UID02212JV.OnInit( objHttpContext ) ;
 
 			DbName = _UID02212JV.DbName;
-			DbName = _UID02212JV.DbName;
 			ZZEventArgs = _UID02212JV.ZZEventArgs;
 			ZZVIEW_STATUS_CODE = _UID02212JV.ZZVIEW_STATUS_CODE;
 			_UID02212JM.ZZLOGON_ID = _UID02212JV.ZZLOGON_ID;
