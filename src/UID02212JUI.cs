@@ -88,8 +88,7 @@ namespace Ixlelin.UserPanel
 
 				oWebWxfPanel.VIEW_STATUS = _UID02212JV.ZZPanels.getVContexts( "UID02212J","view_status" );
 
-				string cXPN_NET_CODE = _UID02212JV.ZZPanels["UID02212A","XPN_NET_CODE"];	
-					oEntity.PN_NET_CODE = cXPN_NET_CODE;
+				oEntity.PN_NET_CODE = _UID02212JV.ZZPanels["UID02212A","XPN_NET_CODE"];
 			}
 			
 			// This runs after every branch, so the network code from the UID02212A panel always
