@@ -159,8 +159,7 @@ namespace Ixlelin.UserPanel
 		/// </summary>
 		public string PK_DATA {
 			get{ 
-				string cValue = ZZGeneral.Base64Encoder( "PN_WCZ_CODE=" + PN_WCZ_CODE );
-				return cValue;
+				return ZZGeneral.Base64Encoder( "PN_WCZ_CODE=" + PN_WCZ_CODE );
 			}
 		}
 
