@@ -91,8 +91,7 @@ namespace Ixlelin.UserPanel
       objPNCZTBM_USECURITY_CODE4.Text =_UID02212JEntity.USECURITY_CODE4;      
       objPNCZTBM_USECURITY_CODE5.Text =_UID02212JEntity.USECURITY_CODE5;      
       objPNCZTBM_USECURITY_CODE6.Text =_UID02212JEntity.USECURITY_CODE6;      
-      // USECURITY_RIGHT is not a string on the entity, so it is converted for display; a null
-      // value here would throw.
+      // USECURITY_RIGHT is not a string on the entity, so it is converted for display.
       objPNCZTBM_USECURITY_RIGHT.Text =_UID02212JEntity.USECURITY_RIGHT.ToString();      
       objPNCZTBM_UZADD_DATE.Text =_UID02212JEntity.UZADD_DATE;      
       objPNCZTBM_UZADD_USER.Text =_UID02212JEntity.UZADD_USER;      
@@ -510,7 +509,7 @@ namespace Ixlelin.UserPanel
       objWebPanels[UID_CODE, "stage"] = ZZVIEW_STAGEU_CODE;
 
       dbToolbar toolbar = new dbToolbar();
-      // The main toolbar offers only the UREAD button.
+      // The main toolbar offers only the UREAD button set.
       toolbar.BTNS_CODE = "UREAD;";
       toolbar.UID_CODE = UID_CODE;
       toolbar.Trans = Trans;
